@@ -23,11 +23,11 @@ public class EndGoalReward : MonoBehaviour
 
     void Update()
     {
-        // Because of the ||, it keeps rising until it is above both values. For example, starting
-        // at y 2 gives targetY 3.4, but it still rises to 5.5.
-        if (transform.position.y < targetY || transform.position.y < maxHeightY)
+        // It rises until it reaches targetY, but never above maxHeightY. For example, starting
+        // at y 2 gives targetY 3.4, where it stops.
+        if (transform.position.y < targetY && transform.position.y < maxHeightY)
         { 
-            // if the position is below the target || below max
+            // if the position is below the target && below max
             transform.position += Vector3.up * speed * Time.deltaTime;
         }
         else //when goes above, end level

@@ -48,6 +48,10 @@ public class GameplayUIManager : MonoBehaviour
     public Text TXT_Score_White;
     public Text TXT_Score_Black;
 
+    public Text TXT_Quest1;
+    public Text TXT_Quest2;
+    public Text TXT_Quest3;
+
     [Header("LevelTranslator")]
     public GameObject GO_LevelTranslator;
     public Image IMG_LevelTranslator;
@@ -226,7 +230,9 @@ public class GameplayUIManager : MonoBehaviour
 
     public void SetupLevelQuest_Text(string quest1, string quest2, string quest3)
     {
-
+        TXT_Quest1.text = quest1;
+        TXT_Quest2.text = quest2;
+        TXT_Quest3.text = quest3;
     }
 
     public void ShowLevelTranslator(bool active)
