@@ -39,7 +39,7 @@ public class GPSManager : MonoBehaviour
         PlayGamesPlatform.InitializeInstance(config);
         PlayGamesPlatform.Activate();
 
-        // The block and spinner stay on until sign-in fails or the cloud read succeeds.
+        // The block and spinner stay on until sign-in fails or the cloud read ends.
         MainMenuUIManager.Instance.ToggleGPSScreenBlock(true);
         MainMenuUIManager.Instance.ToggleGPSLoading(true);
 
@@ -156,6 +156,11 @@ public class GPSManager : MonoBehaviour
                 ((PlayGamesPlatform)Social.Active).SavedGame.ReadBinaryData(meta, SaveRead);
             }
         }
+        else if (isSaving == false)
+        {
+            // A cloud save that can't be opened can't be read either.
+            SaveRead(status, null);
+        }
     }
 
     void SaveRead(SavedGameRequestStatus status, byte[] data)
@@ -172,6 +177,13 @@ public class GPSManager : MonoBehaviour
             MainMenuUIManager.Instance.ToggleGPSLoading(false);
             MainMenuUIManager.Instance.ToggleGPSScreenBlock(false);
 
+            GameManager.Instance.LoadData();
+        }
+        else
+        {
+            // Without the cloud copy, the local save alone is loaded and the screen unblocked.
+            MainMenuUIManager.Instance.ToggleGPSLoading(false);
+            MainMenuUIManager.Instance.ToggleGPSScreenBlock(false);
             GameManager.Instance.LoadData();
         }
     }

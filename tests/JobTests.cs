@@ -19,6 +19,18 @@ public class JobTests : Play
     }
 
     [Fact]
+    public void StartUp_SignedIn_CloudSaveThatCantBeOpened_LoadsTheLocalSave_AndUnblocksTheMenu()
+    {
+        WriteSave(LocalFile, 1, 1);
+        // A file where the cloud's saves folder should be: the open fails.
+        WriteSave(Path.GetDirectoryName(CloudFile), 3, 3);
+        string screen = Start(Account);
+
+        Assert.False(Shows(screen, "GO_GPSScreenBlock") || Shows(screen, "GO_GPSLoading"));
+        Assert.Equal(new[] { 1, 0, 0 }, GameManager.Instance.mySaveData.List_Star);
+    }
+
+    [Fact]
     public void StartUp_NotSignedIn_ReadsTheLocalSave()
     {
         WriteSave(LocalFile, 1, 1);

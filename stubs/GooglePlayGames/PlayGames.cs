@@ -92,7 +92,7 @@ namespace GooglePlayGames.BasicApi
 
 namespace GooglePlayGames.BasicApi.SavedGame
 {
-    public enum SavedGameRequestStatus { Success = 1, AuthenticationError = -3 }
+    public enum SavedGameRequestStatus { Success = 1, InternalError = -2, AuthenticationError = -3 }
 
     public enum ConflictResolutionStrategy { UseLongestPlaytime }
 
@@ -135,8 +135,21 @@ namespace GooglePlayGames.BasicApi.SavedGame
 
         string PathOf(ISavedGameMetadata metadata) => Path.Combine(platform.Folder("saves"), metadata.Filename);
 
-        public void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy strategy, Action<SavedGameRequestStatus, ISavedGameMetadata> callback) =>
-            callback(Status, new Metadata { Filename = filename });
+        /// <summary>Fails when the account's saves folder can't be had, as an open fails offline.</summary>
+        public void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy strategy, Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
+        {
+            SavedGameRequestStatus status = Status;
+            try
+            {
+                if (platform.authenticated)
+                    platform.Folder("saves");
+            }
+            catch (IOException)
+            {
+                status = SavedGameRequestStatus.InternalError;
+            }
+            callback(status, new Metadata { Filename = filename });
+        }
 
         /// <summary>The file's bytes; none when it was never written.</summary>
         public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> callback)
