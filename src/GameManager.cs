@@ -69,7 +69,9 @@ public class GameManager : MonoBehaviour
 
     private void OnApplicationQuit()
     {
-        SaveData();
+        // Before LoadData there is nothing to save, and the saves on disk and in the cloud are kept.
+        if (hasLoadedData)
+            SaveData();
     }
 
     /// after scene changed !
