@@ -86,7 +86,7 @@ public class GameManager : MonoBehaviour
         // Integer arithmetic would truncate early, so the count is divided as a float first. With
         // 7 coins: 7/5*4 = 5.6, cast down to 5. Fifty percent uses integer division, so 7 coins
         // gives 3.
-        EightyPercentOfTotalCoin = (int)((float)TotalCoinInLevel / 5.0f * 4.0f);
+        EightyPercentOfTotalCoin = (int)(TotalCoinInLevel / 5.0f * 4.0f);
         string tmp_title = "Completed Level: ";
         string tmp_firstQuest = "Collect " + FiftyPercentTotalCoin + " coins:";
         string tmp_secondQuest = "Collect " + EightyPercentOfTotalCoin + " coins:";
@@ -321,7 +321,7 @@ public class GameManager : MonoBehaviour
         Vector3 targetScale = Vector2.one * 60.0f;
 
         RectTransform rt = null;
-        if (SceneManager.GetActiveScene().name == "MainMenu")
+        if (SceneManager.GetActiveScene().name == SCENE_MAIN_MENU)
         {
             MainMenuUIManager.Instance.ShowLevelTranslator(true);
             rt = MainMenuUIManager.Instance.IMG_LevelTranslator.GetComponent<RectTransform>();
@@ -363,7 +363,7 @@ public class GameManager : MonoBehaviour
         Vector3 originalScale = Vector2.one * 60.0f;
 
         RectTransform rt = null;
-        if (SceneManager.GetActiveScene().name == "MainMenu")
+        if (SceneManager.GetActiveScene().name == SCENE_MAIN_MENU)
         {
             MainMenuUIManager.Instance.ShowLevelTranslator(true);
             rt = MainMenuUIManager.Instance.IMG_LevelTranslator.GetComponent<RectTransform>();
@@ -395,7 +395,7 @@ public class GameManager : MonoBehaviour
         }
 
         // In the menu the translator is left shown, scaled near zero.
-        if (SceneManager.GetActiveScene().name == "MainMenu")
+        if (SceneManager.GetActiveScene().name == SCENE_MAIN_MENU)
         {
             MainMenuUIManager.Instance.ShowLevelTranslator(true);
         }
