@@ -196,14 +196,12 @@ public class GPSManager : MonoBehaviour
     public string Convert_To_String_OnlineSave(SaveData savedata)
     {
         // The JSON is pretty-printed, so the saved text is larger than compact JSON.
-        string jsonData = JsonUtility.ToJson(savedata, true);
-        return jsonData;
+        return JsonUtility.ToJson(savedata, true);
     }
 
     public SaveData Convert_To_SaveData_OnlineLoad(string loaddata)
     {
-        SaveData loader = JsonUtility.FromJson<SaveData>(loaddata);
-        return loader;
+        return JsonUtility.FromJson<SaveData>(loaddata);
     }
     #endregion
 }
