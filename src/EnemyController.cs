@@ -147,9 +147,9 @@ public class EnemyController : MonoBehaviour
             d.enabled = false;
         }
         //spawn in particle
-        CollectableStuff go = ObjectPoolingManager.Instance.Spawn_A_Specific_ParticlePrefab(DropItem, transform.position).GetComponent<CollectableStuff>();
+        CollectableStuff drop = ObjectPoolingManager.Instance.Spawn_A_Specific_ParticlePrefab(DropItem, transform.position).GetComponent<CollectableStuff>();
         
-        go.TouchObject();
+        drop.TouchObject();
         // Unlike the pooled drop, the enemy is destroyed for good once its fall has had time to
         // play.
         yield return new WaitForSeconds(3f); //wait for 3 seconds
