@@ -13,11 +13,11 @@ public class CollectableStuff : MonoBehaviour
     {
         if(!sr) //checking for null
         {
-                sr = GetComponent<SpriteRenderer>();
+            sr = GetComponent<SpriteRenderer>();
         }
-                // Pooled pickups are deactivated after fading, so the alpha is reset here to make
-                // a respawned one visible again.
-                sr.color = new Color(1, 1, 1, 1);
+        // Pooled pickups are deactivated after fading, so the alpha is reset here to make
+        // a respawned one visible again.
+        sr.color = new Color(1, 1, 1, 1);
     }
 
 
