@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>One test a job of the game, played through the example's scenes.</summary>
-public class JobTests : Play
+/// <summary>One test for each thing the game does, played through the example's scenes.</summary>
+public class GameTests : Play
 {
     [Fact]
     public void StartUp_SignedIn_ReadsTheCloudSave_AndUnblocksTheMenu()
